@@ -1,0 +1,3 @@
+namespace Brimeto.Ems.Base
+{
+}
