@@ -1,0 +1,9 @@
+namespace Brimeto.Ems.Io
+{
+    /// <summary>
+    /// One attribute value of a record.
+    /// </summary>
+    public interface IDBData
+    {
+    }
+}
