@@ -9,8 +9,8 @@ namespace Brimeto.Ems.Bsl.Util
 {
     partial class GeoDataWebServiceHelper
     {
-        private readonly string GeodeticApiUrl = "https://api.geoservice.example/t/geoservice.example/geodeticdataservice/0.1/service.json";
-        private readonly string TokenUrl = "https://identity.geoservice.example/token?grant_type=password&username=<USERNAME>&password=<PASSWORD>";
+        private readonly string GeodeticApiUrl = ServiceAddress("https://api.geoservice.example/t/geoservice.example/geodeticdataservice/0.1/service.json");
+        private readonly string TokenUrl = ServiceAddress("https://identity.geoservice.example/token?grant_type=password&username=<USERNAME>&password=<PASSWORD>");
         private readonly string BasicAuth = "Basic <BASIC_AUTH_CREDENTIALS>";
         private string geoListCache;
         private string geoDir;

@@ -35,8 +35,8 @@ namespace Brimeto.Ems.Bsl.Util
             public string GeoidFileName { get; set; }
         }
 
-        private string baseUrl = "https://api.geoservice.example/t/geoservice.example/coordinates/1.0";
-        private readonly string tpaasAuthUrl = "https://identity.geoservice.example/token/";
+        private string baseUrl = GeoDataWebServiceHelper.ServiceAddress("https://api.geoservice.example/t/geoservice.example/coordinates/1.0");
+        private readonly string tpaasAuthUrl = GeoDataWebServiceHelper.ServiceAddress("https://identity.geoservice.example/token/");
         private readonly string tpaasClientKey = "<CLIENT_KEY>";
         private readonly string tpaasClientSecret = "<CLIENT_SECRET>";
         private string geoDir;
