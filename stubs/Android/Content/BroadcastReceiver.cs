@@ -1,0 +1,32 @@
+// Stand-in for Xamarin.Android's Android.Content.BroadcastReceiver and IntentFilter: a receiver
+// of broadcast intents and the set of actions it is registered for.
+using System.Collections.Generic;
+
+namespace Android.Content
+{
+    /// <summary>
+    /// Receives the intents broadcast for the actions it was registered with.
+    /// </summary>
+    public abstract class BroadcastReceiver
+    {
+        public abstract void OnReceive(Context context, Intent intent);
+    }
+
+    /// <summary>
+    /// The actions a receiver is registered for.
+    /// </summary>
+    public class IntentFilter
+    {
+        private readonly List<string> _actions = new List<string>();
+
+        public void AddAction(string action)
+        {
+            _actions.Add(action);
+        }
+
+        public bool HasAction(string action)
+        {
+            return _actions.Contains(action);
+        }
+    }
+}
