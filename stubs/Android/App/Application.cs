@@ -1,5 +1,7 @@
 // Stand-in for Xamarin.Android's Android.App types: the application object, which gives the
-// application context of the one simulated device, and the plain ActivityManager service type.
+// application context of the one simulated device, the plain ActivityManager service type and the
+// attribute that marks a broadcast receiver.
+using System;
 using Android.Content;
 
 namespace Android.App
@@ -16,6 +18,14 @@ namespace Android.App
     /// The activity manager service; the simulated device has one but nothing calls it.
     /// </summary>
     public class ActivityManager
+    {
+    }
+
+    /// <summary>
+    /// Marks a class as a broadcast receiver of the application.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class BroadcastReceiverAttribute : Attribute
     {
     }
 }

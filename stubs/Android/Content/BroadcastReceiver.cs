@@ -1,6 +1,8 @@
 // Stand-in for Xamarin.Android's Android.Content.BroadcastReceiver and IntentFilter: a receiver
 // of broadcast intents and the set of actions it is registered for.
+using System;
 using System.Collections.Generic;
+using Android.Runtime;
 
 namespace Android.Content
 {
@@ -9,6 +11,17 @@ namespace Android.Content
     /// </summary>
     public abstract class BroadcastReceiver
     {
+        public BroadcastReceiver()
+        {
+        }
+
+        /// <summary>
+        /// The runtime's constructor for wrapping an existing Java object; here it wraps nothing.
+        /// </summary>
+        protected BroadcastReceiver(IntPtr javaReference, JniHandleOwnership transfer)
+        {
+        }
+
         public abstract void OnReceive(Context context, Intent intent);
     }
 

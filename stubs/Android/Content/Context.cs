@@ -19,16 +19,9 @@ namespace Android.Content
         public const string LocationService = "location";
         public const string SensorService = "sensor";
         public const string TelephonyService = "phone";
+        public const string WifiService = "wifi";
 
-        private readonly Dictionary<string, object> _services = new Dictionary<string, object>
-        {
-            { ActivityService, new Android.App.ActivityManager() },
-            { CameraService, new Android.Hardware.Camera2.CameraManager() },
-            { ConnectivityService, new Android.Net.ConnectivityManager() },
-            { LocationService, new Android.Locations.LocationManager() },
-            { SensorService, new Android.Hardware.SensorManager() },
-            { TelephonyService, new Android.Telephony.TelephonyManager() },
-        };
+        private readonly Dictionary<string, object> _services;
 
         private readonly List<KeyValuePair<BroadcastReceiver, IntentFilter>> _receivers = new List<KeyValuePair<BroadcastReceiver, IntentFilter>>();
 
@@ -36,6 +29,20 @@ namespace Android.Content
         /// The intents handed to StartActivity, oldest first.
         /// </summary>
         public List<Intent> StartedActivities { get; } = new List<Intent>();
+
+        public Context()
+        {
+            _services = new Dictionary<string, object>
+            {
+                { ActivityService, new Android.App.ActivityManager() },
+                { CameraService, new Android.Hardware.Camera2.CameraManager() },
+                { ConnectivityService, new Android.Net.ConnectivityManager() },
+                { LocationService, new Android.Locations.LocationManager() },
+                { SensorService, new Android.Hardware.SensorManager() },
+                { TelephonyService, new Android.Telephony.TelephonyManager() },
+                { WifiService, new Android.Net.Wifi.WifiManager(this) },
+            };
+        }
 
         /// <summary>
         /// Returns the service of the given name, or null when the device has none.

@@ -2,6 +2,7 @@
 // intent's action, data, extras, flags and target component.
 using System;
 using System.Collections.Generic;
+using Android.OS;
 
 namespace Android.Content
 {
@@ -59,6 +60,12 @@ namespace Android.Content
             return this;
         }
 
+        public Intent PutExtra(string name, IParcelable value)
+        {
+            _extras[name] = value;
+            return this;
+        }
+
         public string GetStringExtra(string name)
         {
             return _extras.TryGetValue(name, out object value) ? value as string : null;
@@ -67,6 +74,11 @@ namespace Android.Content
         public int GetIntExtra(string name, int defaultValue)
         {
             return _extras.TryGetValue(name, out object value) && value is int number ? number : defaultValue;
+        }
+
+        public IParcelable GetParcelableExtra(string name)
+        {
+            return _extras.TryGetValue(name, out object value) ? value as IParcelable : null;
         }
     }
 

@@ -28,6 +28,11 @@ namespace Android.Telephony
         /// The ISO country code of the SIM provider, e.g. "us".
         /// </summary>
         public string SimCountryIso { get; set; } = "";
+
+        /// <summary>
+        /// The user's mobile data setting.
+        /// </summary>
+        public bool DataEnabled { get; set; }
     }
 
     public enum DataConnectionStatus
