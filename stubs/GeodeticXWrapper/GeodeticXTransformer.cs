@@ -36,11 +36,11 @@ namespace Brimeto.GeodeticXWrapper
             e2 = (2.0 - 1.0 / inverseFlat) / inverseFlat;
 
             var factory = new CoordinateSystemFactory();
-            var datum = factory.CreateHorizontalDatum(record.DatumName(), DatumType.HD_Geocentric,
-                factory.CreateFlattenedSphere(record.EllipseName(), a, inverseFlat, LinearUnit.Metre), null);
-            var geographic = factory.CreateGeographicCoordinateSystem(record.DatumName(), AngularUnit.Degrees, datum, PrimeMeridian.Greenwich,
+            var datum = factory.CreateHorizontalDatum("datum", DatumType.HD_Geocentric,
+                factory.CreateFlattenedSphere("ellipsoid", a, inverseFlat, LinearUnit.Metre), null);
+            var geographic = factory.CreateGeographicCoordinateSystem("geographic", AngularUnit.Degrees, datum, PrimeMeridian.Greenwich,
                 new AxisInfo("Lon", AxisOrientationEnum.East), new AxisInfo("Lat", AxisOrientationEnum.North));
-            var geocentric = factory.CreateGeocentricCoordinateSystem(record.DatumName(), datum, LinearUnit.Metre, PrimeMeridian.Greenwich);
+            var geocentric = factory.CreateGeocentricCoordinateSystem("geocentric", datum, LinearUnit.Metre, PrimeMeridian.Greenwich);
             Add(CoordinateTypes.LocalLLH, CoordinateTypes.LocalXYZ, geographic, geocentric);
 
             string projection = ProjNetName(record);
@@ -56,8 +56,8 @@ namespace Brimeto.GeodeticXWrapper
                     new ProjectionParameter("standard_parallel_1", Degrees(record.ZoneNorthParallel())),
                     new ProjectionParameter("standard_parallel_2", Degrees(record.ZoneSouthParallel()))
                 };
-                var grid = factory.CreateProjectedCoordinateSystem(record.ZoneName(), geographic,
-                    factory.CreateProjection(record.ZoneName(), projection, parameters), LinearUnit.Metre,
+                var grid = factory.CreateProjectedCoordinateSystem("grid", geographic,
+                    factory.CreateProjection(projection, projection, parameters), LinearUnit.Metre,
                     new AxisInfo("East", AxisOrientationEnum.East), new AxisInfo("North", AxisOrientationEnum.North));
                 Add(CoordinateTypes.LocalLLH, CoordinateTypes.GridNEE, geographic, grid);
             }
