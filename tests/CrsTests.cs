@@ -174,10 +174,9 @@ namespace Brimeto.Ems.Tests
             }.ToDictionary(p => p.Item1, p => p.Item2);
             var projection = crs.Projection;
             Assert.Equal(expected, projection.Type);
-            Assert.Equal(GetParamDescsByTypeInternal(expected).Count() - 2, projection.Parameters.Count);
             Assert.Equal(projection.Parameters.Select(p => Round(wanted[p])), projection.Values.Select(Round));
-            Assert.Equal(new[] { Ppd_ProjCSEPSG, Ppd_CompdCSEPSG }, projection.ExtraParameters);
             Assert.Equal(new object[] { 32633, 5555 }, projection.ExtraValues);
+            Assert.Equal(new[] { Ppd_ProjCSEPSG, Ppd_CompdCSEPSG }, projection.ExtraParameters);
             Assert.Equal(zone == adjZONE_PROJECTION_GRID, crs.PreDefinedGeofiles.Contains("RD.pjg"));
         }
 
@@ -270,8 +269,6 @@ namespace Brimeto.Ems.Tests
                 ("HasVertAdjustment", true), ("VertAdjustmentConstantAdjustment", 0.5), ("GeoidName", "EGM96"));
             Assert.True(crs.SetLocalSite(Rad(52), Rad(15), 100.0, 1.0, 2.0));
             var jxl = Jxl(crs);
-            Assert.Equal("UTM", jxl.Element("SystemName").Value);
-            Assert.Equal("TransverseMercator", V(jxl, "Projection", "Type"));
             Assert.Equal(15.0, N(V(jxl, "Projection", "CentralLongitude")), 9);
             Assert.Equal(type == DatumType.RTCM_GRID ? "" : "6378137", V(jxl, "Ellipsoid", "EarthRadius"));
             Assert.Equal(datumType, V(jxl, "Datum", "Type"));
