@@ -85,7 +85,10 @@ namespace Brimeto.Ems.Tests
             switch (type)
             {
                 case DatumType.NONE:
-                    Assert.Same(Dt_WGS1984, datum);
+                    Assert.Equal(Dt_WGS1984.Name, datum.Name);
+                    Assert.Same(Dt_WGS1984.Ellipsoid, datum.Ellipsoid);
+                    Build().Dispose();
+                    Assert.True(crs.CanTransformRtx);
                     break;
                 case DatumType.THREE_PARAMETER:
                     Assert.Equal(10.0, datum.TranslationX);

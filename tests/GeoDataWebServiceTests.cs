@@ -119,15 +119,25 @@ namespace Brimeto.Ems.Tests
             Assert.All(reporter.Reports, r => Assert.Equal(big.Length, r.TotalBytes));
         }
 
-        [Fact]
-        public void SecondClient_CancelledDownloadLeavesNoFile()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void SecondClient_CancelledDownloadLeavesNoFileButKeepsAnEarlierCopy(bool earlier)
         {
             var cts = new CancellationTokenSource();
             var reporter = new Reporter { Then = () => cts.Cancel() };
+            if (earlier)
+            {
+                File.WriteAllText(Path.Combine(geo, "a.ggf"), "earlier copy");
+            }
 
             Assert.False(new GeoDataWebServiceHelperV2(geo).DowloadGeodeticData("a.ggf", big.Length, cts.Token, reporter));
 
-            Assert.Empty(Directory.GetFiles(geo));
+            Assert.Equal(earlier ? new[] { Path.Combine(geo, "a.ggf") } : new string[0], Directory.GetFiles(geo));
+            if (earlier)
+            {
+                Assert.Equal("earlier copy", File.ReadAllText(Path.Combine(geo, "a.ggf")));
+            }
         }
 
         [Theory]
@@ -164,6 +174,7 @@ namespace Brimeto.Ems.Tests
             var first = new GeoDataWebServiceHelper(cache, geo);
             var info = first.RefreshGeoDataList()[0];
             var second = new GeoDataWebServiceHelperV2(geo);
+            File.WriteAllText(Path.Combine(geo, "a.ggf"), "earlier copy");
             if (refused)
             {
                 server.Dispose();
@@ -179,7 +190,8 @@ namespace Brimeto.Ems.Tests
             Assert.Null(second.GetGeoDataInfo(1));
             Assert.Equal(-1, second.GetGeoDataFileSize("a.ggf"));
             Assert.False(second.DowloadGeodeticData("a.ggf", big.Length, CancellationToken.None));
-            Assert.Empty(Directory.GetFiles(geo));
+            Assert.Equal(new[] { Path.Combine(geo, "a.ggf") }, Directory.GetFiles(geo));
+            Assert.Equal("earlier copy", File.ReadAllText(Path.Combine(geo, "a.ggf")));
         }
     }
 }

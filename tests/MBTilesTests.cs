@@ -177,6 +177,7 @@ namespace Brimeto.Ems.Tests
             Assert.Throws<InvalidOperationException>(() => closed.GetTile(G(0, 0, 0)));
             Assert.Throws<InvalidOperationException>(() => closed.SetTile(G(0, 0, 0), new byte[1]));
             Assert.Throws<InvalidOperationException>(() => closed.FlushMetaData());
+            closed.Dispose();
 
             using (ITileProvider p = Provider())
             {

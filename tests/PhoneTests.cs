@@ -4,6 +4,7 @@ using Android.App;
 using Android.Content;
 using Android.Telephony;
 using Brimeto.Ems.Bsi.Device;
+using Brimeto.Ems.Bsl.Util;
 using Xunit;
 
 namespace Brimeto.Ems.Tests
@@ -54,6 +55,15 @@ namespace Brimeto.Ems.Tests
             Assert.Equal(ActivityFlags.NewTask, LastStarted.Flags);
         }
 
+        [Fact]
+        public void StartingAnActivityByTypeFromTheApplicationContextSetsNewTask()
+        {
+            DroidUtils.StartActivity<PhoneTests>();
+
+            Assert.Equal(typeof(PhoneTests).FullName, LastStarted.Component.ClassName);
+            Assert.Equal(ActivityFlags.NewTask, LastStarted.Flags);
+        }
+
         [Theory]
         [InlineData(DataConnectionStatus.Disconnected, false)]
         [InlineData(DataConnectionStatus.Connecting, true)]
@@ -78,9 +88,9 @@ namespace Brimeto.Ems.Tests
         }
 
         [Theory]
-        [InlineData(null, "body", "mailto:a%40b.com")]
+        [InlineData(null, "body", "mailto:a%40b.com?body=body")]
         [InlineData("Hi", null, "mailto:a%40b.com?subject=Hi")]
-        public void EmailAddsTheBodyOnlyAfterASubject(string subject, string body, string uri)
+        public void EmailAddsTheBodyWithOrWithoutASubject(string subject, string body, string uri)
         {
             _phone.Email("a@b.com", subject, body);
 

@@ -124,23 +124,6 @@ namespace SQLite.Net
             }
         }
 
-        /// <summary>
-        /// Deletes the row of the object, found by the columns of its unique indexes.
-        /// </summary>
-        public int Delete<T>(object objectToDelete)
-        {
-            Mapping map = new Mapping(typeof(T));
-            int[] keys = Enumerable.Range(0, map.Columns.Length)
-                .Where(i => map.Properties[i].GetCustomAttributes<IndexedAttribute>().Any(a => a.Unique)).ToArray();
-            if (keys.Length == 0) throw new NotSupportedException("Cannot delete from " + map.Table + ": it has no unique index");
-            string sql = "DELETE FROM " + Quote(map.Table) + " WHERE " +
-                string.Join(" AND ", keys.Select((k, n) => Quote(map.Columns[k]) + " IS @p" + n));
-            using (SqliteCommand command = Command(sql, keys.Select(k => map.Properties[k].GetValue(objectToDelete)).ToList()))
-            {
-                return command.ExecuteNonQuery();
-            }
-        }
-
         public void Dispose()
         {
             _connection.Dispose();
@@ -182,11 +165,21 @@ namespace SQLite.Net
             }
         }
 
-        private void Execute(string sql)
+        /// <summary>
+        /// Runs a statement whose ? placeholders take the arguments in order; returns the number
+        /// of rows changed.
+        /// </summary>
+        public int Execute(string query, params object[] args)
         {
-            using (SqliteCommand command = Command(sql, new List<object>()))
+            string[] parts = query.Split('?');
+            string sql = parts[0];
+            for (int i = 1; i < parts.Length; i++)
             {
-                command.ExecuteNonQuery();
+                sql += "@p" + (i - 1) + parts[i];
+            }
+            using (SqliteCommand command = Command(sql, args))
+            {
+                return command.ExecuteNonQuery();
             }
         }
 

@@ -62,12 +62,14 @@ namespace Brimeto.Ems.Bsl.Device
             var builder = new StringBuilder("mailto:" + Uri.Encode(to));
             if (subject != null)
             {
-                // The subject and body are encoded twice. The body is only added when a subject is
-                // present, because it would otherwise lack the "?" separator.
+                // The subject and body are encoded twice.
                 builder.Append("?subject=" + Uri.Encode(Uri.Encode(subject)));
                 if (body != null)
                     builder.Append("&body=" + Uri.Encode(Uri.Encode(body)));
             }
+            // Without a subject, the body follows the "?" separator.
+            else if (body != null)
+                builder.Append("?body=" + Uri.Encode(Uri.Encode(body)));
 
             DroidUtils.StartActivity(new Intent(Intent.ActionSendto, Android.Net.Uri.Parse(builder.ToString())));
         }

@@ -58,8 +58,8 @@ namespace Brimeto.Ems.Bsl.Util
             }
             else
             {
-                // No NewTask flag is set on this path, unlike the intent overload above.
-                Application.Context.StartActivity(typeof(T));
+                // The intent overload sets NewTask, which the application context requires.
+                StartActivity(new Intent(Application.Context, typeof(T)));
             }
 
         }

@@ -216,13 +216,8 @@ namespace Brimeto.Ems.Bsl.Util
                             //download cancelled
                             if (ct.IsCancellationRequested)
                             {
-                                // On cancel, both the final file and the temporary file are
-                                // removed. An earlier copy of the same file is therefore lost as
-                                // well, not kept.
-                                if (File.Exists(savedFullPath))
-                                {
-                                    File.Delete(savedFullPath);
-                                }
+                                // On cancel, only the temporary file is removed; an earlier
+                                // copy of the same file is kept.
                                 if (File.Exists(savedFullPath + ".tmp"))
                                 {
                                     File.Delete(savedFullPath + ".tmp");
@@ -252,12 +247,8 @@ namespace Brimeto.Ems.Bsl.Util
             catch (Exception ex)
             {
                 Log.Logger<GeoDataWebServiceHelperV2>(this).ErrorException(fileName + " downloading fail:", ex);
-                // Any failure, including a bad status or an I/O error, also deletes an existing
-                // file of that name, and then reports false instead of throwing.
-                if (File.Exists(savedFullPath))
-                {
-                    File.Delete(savedFullPath);
-                }
+                // Any failure, including a bad status or an I/O error, removes only the temporary
+                // file, keeping an earlier copy, and then reports false instead of throwing.
                 if (File.Exists(savedFullPath + ".tmp"))
                 {
                     File.Delete(savedFullPath + ".tmp");

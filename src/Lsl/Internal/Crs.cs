@@ -100,8 +100,9 @@ namespace Brimeto.Ems.Lsl.Internal
             switch (dtt)
             {
                 case DatumTransformationTypes.None:
-                    // With no datum transformation, the shared WGS84 datum is used.
-                    Datum = CrsManager.Dt_WGS1984;
+                    // With no datum transformation, a WGS84 datum of its own is used, so the EPSG
+                    // codes written below stay this system's.
+                    Datum = new Datum(CrsManager.Dt_WGS1984.Name, CrsManager.Dt_WGS1984.Ellipsoid, CrsManager.Dt_WGS1984.Direction, 0.0, 0.0, 0.0);
                     break;
 
                 case DatumTransformationTypes.ThreeParameter:

@@ -30,7 +30,7 @@ namespace Brimeto.Ems.Lsl.Internal
         private static readonly string[] PreProjectionGrids = { "RD.pjg" };
 
         /// <summary>
-        /// The WGS84 datum shared by the systems that have no datum transformation.
+        /// The WGS84 datum, copied by the systems that have no datum transformation.
         /// </summary>
         public static readonly Datum Dt_WGS1984 = new Datum("WGS 1984", KnownEllipsoids[0], DatumTransformationDirections.LocalToWGS84, 0.0, 0.0, 0.0);
 

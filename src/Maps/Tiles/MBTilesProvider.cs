@@ -179,6 +179,8 @@ namespace Brimeto.Ems.Maps.Tiles
             catch (Exception ex)
             {
                 Log.Logger<MBTilesProvider> (this).ErrorException ("Failed to open mbtiles " + Path, ex);
+                Db?.Dispose ();
+                Db = null;
                 return false;
             }
         }
@@ -287,7 +289,8 @@ namespace Brimeto.Ems.Maps.Tiles
 
         public void Dispose ()
         {
-            Db.Dispose ();
+            // Db is null when the provider was never opened.
+            Db?.Dispose ();
             IsOpened = false;
         }
 
@@ -322,7 +325,8 @@ namespace Brimeto.Ems.Maps.Tiles
             Requires.ValidState (IsOpened, "The file should be open firstly.");
             TileIndex address = index.To (System);
             MbTileEntity te = Db.Find<MbTileEntity> (t => t.Column == address.X && t.Row == address.Y && t.Zoom == address.Level);
-            if (te != null) Db.Delete<MbTileEntity> (te);
+            // The tiles table has no primary key, so the row is deleted by its tile index.
+            if (te != null) Db.Execute ("delete from tiles where zoom_level = ? and tile_column = ? and tile_row = ?", address.Level, address.X, address.Y);
         }
 
         public byte[] Find (TileIndex index)
