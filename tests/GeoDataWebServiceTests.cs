@@ -109,7 +109,7 @@ namespace Brimeto.Ems.Tests
         {
             var reporter = new Reporter();
 
-            Assert.True(new GeoDataWebServiceHelperV2(geo).DowloadGeodeticData("a.ggf", big.Length, CancellationToken.None, reporter));
+            Assert.True(new GeoDataWebServiceHelperV2(geo).DownloadGeodeticData("a.ggf", big.Length, CancellationToken.None, reporter));
 
             Assert.Equal(big, File.ReadAllBytes(Path.Combine(geo, "a.ggf")));
             var received = reporter.Reports.Select(r => r.BytesReceived).ToList();
@@ -131,7 +131,7 @@ namespace Brimeto.Ems.Tests
                 File.WriteAllText(Path.Combine(geo, "a.ggf"), "earlier copy");
             }
 
-            Assert.False(new GeoDataWebServiceHelperV2(geo).DowloadGeodeticData("a.ggf", big.Length, cts.Token, reporter));
+            Assert.False(new GeoDataWebServiceHelperV2(geo).DownloadGeodeticData("a.ggf", big.Length, cts.Token, reporter));
 
             Assert.Equal(earlier ? new[] { Path.Combine(geo, "a.ggf") } : new string[0], Directory.GetFiles(geo));
             if (earlier)
@@ -147,7 +147,7 @@ namespace Brimeto.Ems.Tests
         {
             var helper = new GeoDataWebServiceHelperV2(missingFolder ? Path.Combine(root, "none") : geo);
 
-            Assert.False(helper.DowloadGeodeticData(name, big.Length, CancellationToken.None));
+            Assert.False(helper.DownloadGeodeticData(name, big.Length, CancellationToken.None));
             Assert.Equal(0, server.TokensIssued);
         }
 
@@ -189,7 +189,7 @@ namespace Brimeto.Ems.Tests
             Assert.Empty(second.ListGeodeticDatas());
             Assert.Null(second.GetGeoDataInfo(1));
             Assert.Equal(-1, second.GetGeoDataFileSize("a.ggf"));
-            Assert.False(second.DowloadGeodeticData("a.ggf", big.Length, CancellationToken.None));
+            Assert.False(second.DownloadGeodeticData("a.ggf", big.Length, CancellationToken.None));
             Assert.Equal(new[] { Path.Combine(geo, "a.ggf") }, Directory.GetFiles(geo));
             Assert.Equal("earlier copy", File.ReadAllText(Path.Combine(geo, "a.ggf")));
         }

@@ -4,7 +4,6 @@ using System.IO;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
-using Brimeto.Ems.Bsl.Util;
 using Brimeto.Ems.Cross;
 
 namespace Brimeto.Ems.Bsl.Util
@@ -134,7 +133,7 @@ namespace Brimeto.Ems.Bsl.Util
             }
         }
 
-        public bool DowloadGeodeticData(string fileName, long fileSize, System.Threading.CancellationToken ct, IProgress<DownloadProgress> progessReporter = null)
+        public bool DownloadGeodeticData(string fileName, long fileSize, System.Threading.CancellationToken ct, IProgress<DownloadProgress> progressReporter = null)
         {
             // Chunk size for each stream read, 16 KiB.
             const int defaultLen = 16384;
@@ -166,11 +165,11 @@ namespace Brimeto.Ems.Bsl.Util
                         {
                             throw new Exception(response.ToString());
                         }
-                        if (progessReporter != null)
+                        if (progressReporter != null)
                         {
                             // An initial report of zero bytes is sent before any data, so
                             // listeners can show the total size at once.
-                            progessReporter.Report(new DownloadProgress(fileName, 0, fileSize));
+                            progressReporter.Report(new DownloadProgress(fileName, 0, fileSize));
                         }
 
                         var buffer = new byte[defaultLen];
@@ -191,7 +190,7 @@ namespace Brimeto.Ems.Bsl.Util
                                 while (len > 0 && !ct.IsCancellationRequested)
                                 {
                                     fileStream.Write(buffer, 0, len);
-                                    if (progessReporter != null)
+                                    if (progressReporter != null)
                                     {
                                         receivedLen += len;
                                         // Percent is computed in floating point so the running
@@ -205,7 +204,7 @@ namespace Brimeto.Ems.Bsl.Util
                                         // chunks arrive.
                                         if (p > percent)
                                         {
-                                            progessReporter.Report(new DownloadProgress(fileName, receivedLen, fileSize));
+                                            progressReporter.Report(new DownloadProgress(fileName, receivedLen, fileSize));
                                             percent = p;
                                         }
                                     }
@@ -264,7 +263,7 @@ namespace Brimeto.Ems.Bsl.Util
             {
                 // A token is fetched lazily on first use and again once its computed expiry has
                 // passed. Every request goes through this property.
-                if (IsTokenExistOrExpired())
+                if (IsTokenMissingOrExpired())
                 {
                     tpaasApplicationToken = GetApplicationAccessToken();
                 }
@@ -272,7 +271,7 @@ namespace Brimeto.Ems.Bsl.Util
             }
         }
 
-        private bool IsTokenExistOrExpired()
+        private bool IsTokenMissingOrExpired()
         {
             if (tpaasApplicationToken == null)
             {
@@ -294,8 +293,7 @@ namespace Brimeto.Ems.Bsl.Util
                 client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
                 // Client credentials are sent as HTTP Basic, which is Base64 of "key:secret", with
                 // a client_credentials grant.
-                var str = tpaasClientKey + ":" + tpaasClientSecret;
-                client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes(str)));
+                client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes(tpaasClientKey + ":" + tpaasClientSecret)));
 
                 var requestContent = new FormUrlEncodedContent(new List<KeyValuePair<string, string>>
         {
