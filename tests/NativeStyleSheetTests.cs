@@ -21,7 +21,7 @@ namespace Brimeto.Ems.Tests
                 LineColor = 2, LineWidth = 2, LineDashes = new[] { 4, 2 },
                 OutlineColor = 3, OutlineWidth = 3, OutlineDashes = new[] { 6, 3 },
                 FillType = FillType.Solid, FillColor = 4, AnnoTextDirection = 30, AnnoTextMargin = 15,
-                SelectedColor = 50, SelectedPointType = point, SlectedWidthRatio = 3,
+                SelectedColor = 50, SelectedPointType = point, SelectedWidthRatio = 3,
             };
             for (int k = 1; k <= 4; k++)
             {

@@ -236,7 +236,7 @@ namespace Brimeto.Ems.Maps.Renderer
             buttonTextBorderPaint.SetStyle (Paint.Style.Stroke);
             ButtonTextBorderPaint = buttonTextBorderPaint;
             // Selection paints share one color for all shape kinds and widen the normal width by
-            // SlectedWidthRatio, e.g. line width 2 with ratio 3 gives 6.
+            // SelectedWidthRatio, e.g. line width 2 with ratio 3 gives 6.
             Paint pointSelected = new Paint (PaintFlags.AntiAlias);
             pointSelected.Color = new Color (styleSheet.SelectedColor);
             if (styleSheet.SelectedPointType == PointType.Circle)
@@ -248,13 +248,13 @@ namespace Brimeto.Ems.Maps.Renderer
                 pointSelected.SetStyle (Paint.Style.Fill);
             }
             // Unlike PointSize, this width ignores FontScale.
-            pointSelected.StrokeWidth = styleSheet.PointSize * styleSheet.SlectedWidthRatio;
+            pointSelected.StrokeWidth = styleSheet.PointSize * styleSheet.SelectedWidthRatio;
             SelectedPointPaint = pointSelected;
 
             Paint lineSelected = new Paint (PaintFlags.AntiAlias);
             lineSelected.Color = new Color (styleSheet.SelectedColor);
             lineSelected.SetStyle (Paint.Style.Stroke);
-            lineSelected.StrokeWidth = styleSheet.LineWidth * styleSheet.SlectedWidthRatio;
+            lineSelected.StrokeWidth = styleSheet.LineWidth * styleSheet.SelectedWidthRatio;
             // Selected lines reuse the normal dash pattern so they line up with the line under
             // them.
             if (styleSheet.LineDashes != null && styleSheet.LineDashes.Length > 0)
@@ -268,7 +268,7 @@ namespace Brimeto.Ems.Maps.Renderer
             SelectedLinePaint = lineSelected;
 
             Paint polygonSelected = new Paint (PaintFlags.AntiAlias);
-            polygonSelected.StrokeWidth = styleSheet.OutlineWidth * styleSheet.SlectedWidthRatio;
+            polygonSelected.StrokeWidth = styleSheet.OutlineWidth * styleSheet.SelectedWidthRatio;
             if (styleSheet.OutlineDashes != null && styleSheet.OutlineDashes.Length > 0)
             {
                 float[] intervals = new float[styleSheet.OutlineDashes.Length];

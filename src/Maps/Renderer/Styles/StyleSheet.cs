@@ -85,7 +85,7 @@ namespace Brimeto.Ems.Maps.Renderer.Styles
         /// <summary>
         /// How many times wider a selected shape is drawn than its normal width.
         /// </summary>
-        public float SlectedWidthRatio { get; set; }
+        public float SelectedWidthRatio { get; set; }
 
         #endregion
     }
