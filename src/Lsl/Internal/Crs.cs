@@ -663,7 +663,7 @@ namespace Brimeto.Ems.Lsl.Internal
         {
             String earth_radius;
             String semiMajorA;
-            String inverseFlat;
+            String flattening;
 
             // These two special zones carry no ellipsoid of their own, so the WGS84 values from
             // CrsManager are exported instead.
@@ -672,30 +672,30 @@ namespace Brimeto.Ems.Lsl.Internal
                 semiMajorA = CrsManager.Dt_WGS1984.Ellipsoid.SemiMajorA.ToString(System.Globalization.CultureInfo.InvariantCulture);
                 // The element is named Flattening, so the reciprocal of the inverse flattening is
                 // written. For example, 1 / 298.257223563 ≈ 0.0033528107.
-                inverseFlat = (1.0 / CrsManager.Dt_WGS1984.Ellipsoid.InverseFlat).ToString(System.Globalization.CultureInfo.InvariantCulture);
+                flattening = (1.0 / CrsManager.Dt_WGS1984.Ellipsoid.InverseFlat).ToString(System.Globalization.CultureInfo.InvariantCulture);
                 earth_radius = semiMajorA;
             }
             else if (zoneName == "Grid scale 1.0")
             {
                 earth_radius = String.Empty;
-                inverseFlat = String.Empty;
+                flattening = String.Empty;
             }
             else if (ics.DatumType() == Brimeto.CsdManagementWrapper.csmDatumTypes.adjDATUM_RTCM_GRID)
             {
                 earth_radius = String.Empty;
-                inverseFlat = String.Empty;
+                flattening = String.Empty;
             }
             else
             {
                 semiMajorA = ics.EllipseA().ToString(System.Globalization.CultureInfo.InvariantCulture);
                 // The same reciprocal is taken for the zone's own ellipsoid, so Flattening always
                 // holds f and never 1/f.
-                inverseFlat = (1.0 / ics.EllipseInverseFlat()).ToString(System.Globalization.CultureInfo.InvariantCulture);
+                flattening = (1.0 / ics.EllipseInverseFlat()).ToString(System.Globalization.CultureInfo.InvariantCulture);
                 earth_radius = semiMajorA;
             }
 
             AddSingleXElement(ellipsoid, "EarthRadius", earth_radius);
-            AddSingleXElement(ellipsoid, "Flattening", inverseFlat);
+            AddSingleXElement(ellipsoid, "Flattening", flattening);
         }
 
         public void ToJxlWriteProjection(XElement projection, String zoneName, Boolean isSouthAzimuthGridOnly)
@@ -779,12 +779,12 @@ namespace Brimeto.Ems.Lsl.Internal
                 if (pt == ProjectionTypes.ObliqueMercatorAngle)
                 {
                     AddSingleXElement(projection, "Azimuth", Radian.ToDegree(ics.ZoneAzimuth()).ToString(System.Globalization.CultureInfo.InvariantCulture));
-                    Brimeto.Ems.CoreX.AzimuthType azt = ics.ZoneAzimuthType();
-                    if (azt == Brimeto.Ems.CoreX.AzimuthType.PROJECTION_CENTRE)
+                    Brimeto.Ems.CoreX.AzimuthType azimuthType = ics.ZoneAzimuthType();
+                    if (azimuthType == Brimeto.Ems.CoreX.AzimuthType.PROJECTION_CENTRE)
                     {
                         AddSingleXElement(projection, "AzimuthAt", "ProjectionCentre");
                     }
-                    else if (azt == Brimeto.Ems.CoreX.AzimuthType.EQUATOR)
+                    else if (azimuthType == Brimeto.Ems.CoreX.AzimuthType.EQUATOR)
                     {
                         AddSingleXElement(projection, "AzimuthAt", "Equator");
                     }
@@ -792,12 +792,12 @@ namespace Brimeto.Ems.Lsl.Internal
                     {
                         AddSingleXElement(projection, "AzimuthAt", "Unknown");
                     }
-                    Brimeto.Ems.CoreX.OriginType so = ics.ZoneOriginType();
-                    if (so == Brimeto.Ems.CoreX.OriginType.PROJECTION_CENTRE)
+                    Brimeto.Ems.CoreX.OriginType originType = ics.ZoneOriginType();
+                    if (originType == Brimeto.Ems.CoreX.OriginType.PROJECTION_CENTRE)
                     {
                         AddSingleXElement(projection, "OriginAt", "ProjectionCentre");
                     }
-                    else if (so == Brimeto.Ems.CoreX.OriginType.EQUATOR)
+                    else if (originType == Brimeto.Ems.CoreX.OriginType.EQUATOR)
                     {
                         AddSingleXElement(projection, "OriginAt", "Equator");
                     }
