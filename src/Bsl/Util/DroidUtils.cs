@@ -66,19 +66,16 @@ namespace Brimeto.Ems.Bsl.Util
 
         public static Intent RegisterReceiver(Context context, BroadcastReceiver receiver, IntentFilter intentFilter)
         {
-            Intent intent = null;
-
             // With a null context, registration falls back to the application context. Stop must
             // then unregister through the same context.
             if (context != null)
             {
-                intent = context.RegisterReceiver(receiver, intentFilter);
+                return context.RegisterReceiver(receiver, intentFilter);
             }
             else
             {
-                intent = Application.Context.RegisterReceiver(receiver, intentFilter);
+                return Application.Context.RegisterReceiver(receiver, intentFilter);
             }
-            return intent;
         }
 
         public static Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter intentFilter)
